@@ -302,8 +302,9 @@ namespace Nolics.ORMapper.Base
             }
         }
 
-        /// <summary>Adds the children with this key that the loader brought in together with the parent.</summary>
-        public void LoadRelation2(GroupLoader loader, ObKey fk, IComparer<T> comparer)
+        /// <summary>Adds the children with this key that the loader brought in together with the parent. Every
+        /// caller passes null as the third argument, and it is not used.</summary>
+        public void LoadRelation2(GroupLoader loader, ObKey fk, object unused)
         {
             foreach (T child in loader.Objects.OfType<T>())
             {
@@ -311,10 +312,6 @@ namespace Nolics.ORMapper.Base
                 {
                     this.Add(child);
                 }
-            }
-            if (comparer != null)
-            {
-                this.Sort(comparer);
             }
         }
 
