@@ -640,7 +640,6 @@ namespace Telerik.Rss.Data
 			serInfo.SetValue("Name", this, this._fld__Name, this._org__Name, typeof(System.String));
 			serInfo.SetValue("Url", this, this._fld__Url, this._org__Url, typeof(System.String));
 			serInfo.SetValue("RssVersion", this, (int)this._fld__RssVersion, (int)this._org__RssVersion, typeof(int));
-			serInfo.SetValue("RssVersion", this, this._fld__RssVersion, this._org__RssVersion, typeof(int));
 			serInfo.SetValue("ChannelUrl", this, this._fld__ChannelUrl, this._org__ChannelUrl, typeof(System.String));
 			serInfo.SetValue("Description", this, this._fld__Description, this._org__Description, typeof(System.String));
 			serInfo.SetValue("DateCreated", this, Telerik.DataAccess.CustomTypes.UtcDateTimeValueAttribute.ValueToDS(this._fld__DateCreated), Telerik.DataAccess.CustomTypes.UtcDateTimeValueAttribute.ValueToDS(this._org__DateCreated), typeof(System.DateTime));
