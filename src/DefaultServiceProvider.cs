@@ -6,6 +6,7 @@ using System.Data;
 using System.Security;
 using System.Security.Permissions;
 using System.Reflection;
+using System.Threading;
 using Nolics.ORMapper.Base;
 using Nolics.ORMapper.DataProviders;
 using Telerik.Security;
@@ -21,7 +22,7 @@ namespace Telerik.Rss.Data
     ///<exclude/>
     public class DefaultServiceProvider : RssDataProvider, IEventExecute
     {
-        private Transaction tran = null;
+        private ThreadLocal<Transaction> tran = new ThreadLocal<Transaction>();
         private string app = String.Empty;
         private OdbDataProvider odbProvider = null;
 
@@ -31,16 +32,16 @@ namespace Telerik.Rss.Data
         /// <value>The transaction.</value>
         public Transaction CurrentTransaction
         {
-            // The shared transaction is created lazily and reused across calls on this provider
-            // instance.
+            // The shared transaction is created lazily and reused across the calls that one thread
+            // makes on this provider instance, so concurrent requests each keep their own.
             get
             {
-                if (tran == null)
+                if (tran.Value == null)
                 {
-                    tran = new Transaction();
+                    tran.Value = new Transaction();
                 }
 
-                return tran;
+                return tran.Value;
             }
         }
 

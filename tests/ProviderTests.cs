@@ -227,6 +227,13 @@ public class ProviderTests
         Assert.Equal(new[] { "A", "B" }, Names(reader.GetFeed(feed.ID).Channels).OrderBy(n => n));
         Assert.Null(reader.GetFeed(Guid.Empty));
         Assert.Null(reader.GetFeed(Guid.NewGuid()));
+
+        // A request on another thread commits its own changes only, not a feed this one has loaded and changed.
+        ((RssFeed)reader.GetFeed(feed.ID)).Name = "Draft";
+        Thread request = new Thread(() => reader.SetVariable("Seen", "yes"));
+        request.Start();
+        request.Join();
+        Assert.Equal(1, db.Count("sf_RssFeeds where Name = 'News'"));
     }
 
     [Fact]
