@@ -639,11 +639,11 @@ namespace Telerik.Rss.Data
                 {
                     this.CurrentTransaction.Join(item);
                 }
-            }
 
-            // GetFeed has already joined the feed to the shared transaction, so the commit below
-            // performs the delete.
-            rssFeed.Delete();
+                // GetFeed has already joined the feed to the shared transaction, so the commit
+                // below performs the delete; an id with no feed deletes nothing.
+                rssFeed.Delete();
+            }
 
             this.CurrentTransaction.Commit();
         }

@@ -245,6 +245,7 @@ public class ProviderTests
         SaveFeed(provider, "Kept", Channel(provider, "C", "ItemCount=3"));
 
         db.Start().DeleteFeed(feed.ID);
+        db.Start().DeleteFeed(Guid.NewGuid());
 
         Assert.Null(db.Start().GetFeed(feed.ID));
         Assert.Equal(new long[] { 1, 1, 1 }, new[] { db.Count("sf_RssFeeds"), db.Count("sf_RssChannels"), db.Count("sf_RssChannelsSettings") });
