@@ -103,6 +103,7 @@ namespace Telerik.Rss.Data
                     }
 
                     this.odbProvider.Upgrade();
+                    bool upgraded = true;
 
                     // The key renames use raw SQL with T-SQL bracket quoting, so they run only for
                     // the SQL Server provider; other providers get the schema upgrade alone.
@@ -145,6 +146,7 @@ namespace Telerik.Rss.Data
                         catch (Exception exf)
                         {
                             Log.Exception(this.Name, "Error on upgrading RSS provider", exf);
+                            upgraded = false;
                         }
                         finally
                         {
@@ -155,8 +157,12 @@ namespace Telerik.Rss.Data
                     }
 
                     // The version is stored globally under the "_" application, so it is shared by
-                    // every application using the same database.
-                    this.SetVariable("SchemaVersion", Assembly.GetExecutingAssembly().GetName().Version.Build.ToString(), true);
+                    // every application using the same database; after a failed update it is not
+                    // stored, so the next start runs the upgrade again.
+                    if (upgraded)
+                    {
+                        this.SetVariable("SchemaVersion", Assembly.GetExecutingAssembly().GetName().Version.Build.ToString(), true);
+                    }
                 }
 
                 // The base provider is initialized only after the schema is current.
