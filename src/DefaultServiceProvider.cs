@@ -556,13 +556,13 @@ namespace Telerik.Rss.Data
         /// </summary>
         public override IList GetAllFeeds()
         {
-            RssFeeds feed = new RssFeeds();
-            feed.Provider = this.odbProvider;
-            feed.AndCondition("Application", QueryCondition.EqualTo, this.app);
-            feed.OrderBy = "Name ASC";
-            feed.LoadAll();
+            RssFeeds feeds = new RssFeeds();
+            feeds.Provider = this.odbProvider;
+            feeds.AndCondition("Application", QueryCondition.EqualTo, this.app);
+            feeds.OrderBy = "Name ASC";
+            feeds.LoadAll();
 
-            return feed;
+            return feeds;
         }
 
         /// <summary>
@@ -570,22 +570,22 @@ namespace Telerik.Rss.Data
         /// </summary>
         public override IList GetAllFeeds(string sortExp)
         {
-            RssFeeds feed = new RssFeeds();
-            feed.Provider = this.odbProvider;
-            feed.AndCondition("Application", QueryCondition.EqualTo, this.app);
+            RssFeeds feeds = new RssFeeds();
+            feeds.Provider = this.odbProvider;
+            feeds.AndCondition("Application", QueryCondition.EqualTo, this.app);
 
             if (!String.IsNullOrEmpty(sortExp))
             {
-                feed.OrderBy = sortExp;
+                feeds.OrderBy = sortExp;
             }
             else
             {
-                feed.OrderBy = "Name ASC";
+                feeds.OrderBy = "Name ASC";
             }
 
-            feed.LoadAll();
+            feeds.LoadAll();
 
-            return feed;
+            return feeds;
         }
 
         /// <summary>
@@ -665,23 +665,23 @@ namespace Telerik.Rss.Data
                 return null;
             }
 
-            RssChannel setting = new RssChannel();
-            setting.Application = this.app;
-            setting.ID = id;
+            RssChannel channel = new RssChannel();
+            channel.Application = this.app;
+            channel.ID = id;
 
-            setting = (RssChannel)OdbClass.LoadByPrimaryKey(setting, this.odbProvider, ObDataCache.Current);
+            channel = (RssChannel)OdbClass.LoadByPrimaryKey(channel, this.odbProvider, ObDataCache.Current);
 
-            if (this.CurrentTransaction.Contains(setting))
+            if (this.CurrentTransaction.Contains(channel))
             {
-                this.CurrentTransaction.Leave(setting);
+                this.CurrentTransaction.Leave(channel);
             }
 
-            if (setting != null && ((IOdbClass)setting).CurrentTransaction == null)
+            if (channel != null && ((IOdbClass)channel).CurrentTransaction == null)
             {
-                this.CurrentTransaction.Join(setting);
+                this.CurrentTransaction.Join(channel);
             }
 
-            return setting;
+            return channel;
         }
 
         /// <summary>
@@ -689,11 +689,11 @@ namespace Telerik.Rss.Data
         /// </summary>
         public override IRssChannel CreateRssChannel()
         {
-            RssChannel setting = new RssChannel();
-            setting.Application = this.app;
-            setting.Owner = UserManager.GetCurrentUserName();
+            RssChannel channel = new RssChannel();
+            channel.Application = this.app;
+            channel.Owner = UserManager.GetCurrentUserName();
 
-            return setting;
+            return channel;
         }
 
         /// <summary>
