@@ -538,7 +538,7 @@ namespace Telerik.Rss.Data
                 {
                     if (obj.CurrentState == OdbObjectStates.None)
                     {
-                        (obj as RssChannel).Parent = feed as RssFeed;
+                        ch.Parent = feed as RssFeed;
                         this.CurrentTransaction.Create(obj, this.odbProvider);
                     }
                     else

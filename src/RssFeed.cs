@@ -130,8 +130,6 @@ namespace Telerik.Rss.Data
         /// </summary>
         private void transaction_EndCommit(object sender, EventArgs e)
         {
-
-            Transaction transaction = (Transaction)sender;
             ExecutedEventArgs args = null;
             switch (this.executeState)
             {
